@@ -1,0 +1,193 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RTLTMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+
+public class GetAmar : MonoBehaviour
+{
+    public RTLTextMeshPro Currentyear_txt;
+    public RTLTextMeshPro yearTotal_txt;
+    public RTLTextMeshPro mMax_txt;
+    public Image[] Nemodars;
+    public Image[] MonthName;
+    public long[] m;
+    public long yearTotal;
+    public long mMax;
+    public float SizeY;
+    public Color[] colors;
+    public GameObject Box;
+    private int MonthNow;
+    public GameObject Loading;
+    public GameObject WaitForAmar;
+    public GameObject CanvasAmar;
+
+    public void Left()
+    {
+        int year = int.Parse(Currentyear_txt.text);
+        year -=1;
+        StartCoroutine(wait(year));
+    }
+    
+    public void Right()
+    {
+        int year = int.Parse(Currentyear_txt.text);
+        year += 1;
+        StartCoroutine(wait(year));
+    }
+
+    IEnumerator wait(int y)
+    {
+        Loading.SetActive(true);
+        Box.SetActive(false);
+        yield return new WaitForSeconds(0.35f);
+        SetAmar(y);
+    }
+
+    private void Start()
+    {
+        SizeY = Nemodars[0].rectTransform.sizeDelta.y;   
+        MonthNow = MonthFarsi();
+    }
+
+    public void SetAmar(int y)
+    {
+        CanvasAmar.SetActive(true);
+        try
+        {
+            Currentyear_txt.text = y.ToString();
+            ClearLastData();
+            SelectJsonFiles(y);
+            FindMax();
+            yearTotal_txt.text = Space(yearTotal.ToString());
+            mMax_txt.text = Space(mMax.ToString());
+            SetNemodar();
+            ShowMonthNowBox();
+            WaitForAmar.SetActive(false);
+            Loading.SetActive(false);
+        }
+        catch (Exception)
+        {
+            WaitForAmar.SetActive(false);
+            throw;
+        }        
+    }
+
+    void ClearLastData()
+    {
+        yearTotal = 0;
+        mMax = 0;
+        for (int i = 0; i < m.Length; i++)
+        {
+            m[i] = 0;
+        }
+    }
+
+    public void SelectJsonFiles(int year)
+    {
+        System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
+        DateTime miladi1 = pc.ToDateTime(year, 01, 1, 0, 0, 0, 0);
+        DateTime miladi2 = miladi1.AddYears(1);
+        var f = new DirectoryInfo(Application.persistentDataPath).GetFiles("*.json")
+            .Where(pre => pre.LastWriteTimeUtc >= miladi1 && pre.LastWriteTimeUtc < miladi2)
+            .OrderBy(x => x.LastWriteTime)
+            .Select(x => new { x.FullName });
+        foreach (var item in f)
+        {
+            string h = File.ReadAllText(item.FullName);
+            Factor_Data data = new Factor_Data();
+            data = JsonUtility.FromJson<Factor_Data>(h);
+            int month = int.Parse(data.Month);
+            long gotNumber = GetNumbers(data.PayTotal);
+            m[--month] += gotNumber;
+            yearTotal += gotNumber;
+        }
+    }
+
+    void FindMax()
+    {
+        mMax = m[0];
+        for (int i = 0; i < m.Length; i++)
+        {
+            if (m[i] > mMax)
+            {
+                mMax = m[i];
+            }
+        }
+    }
+
+    void SetNemodar()
+    {
+        for (int i = 0; i < m.Length; i++)
+        {
+            if (m[i] == 0)
+            {
+                Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta.x, 0);
+            }
+            else
+            {
+                Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta.x, (SizeY * m[i]) / mMax);
+            }
+        }
+    }
+    
+
+
+    void ShowMonthNowBox()
+    {
+        if (m[MonthNow - 1] == 0)
+        {
+            Box.SetActive(false);
+            for (int i = 0; i < Nemodars.Length; i++)
+            {
+                Nemodars[i].color = colors[0];
+                MonthName[i].enabled = false;
+                Nemodars[i].gameObject.transform.Find("o").gameObject.SetActive(false);
+
+            }
+        }
+        else
+        {
+            ClickOnNemodar((MonthNow - 1));
+        }
+    }
+
+    public void ClickOnNemodar(int id)
+    {
+        for (int i = 0; i < Nemodars.Length; i++)
+        {
+            Nemodars[i].color = colors[0];
+            MonthName[i].enabled = false;
+            Nemodars[i].gameObject.transform.Find("o").gameObject.SetActive(false);
+        }
+        Box.SetActive(true);
+        Box.transform.position = new Vector3(Nemodars[id].gameObject.transform.position.x, Box.transform.position.y, Box.transform.position.z);
+        Box.transform.Find("MonthTotal_txt").GetComponent<RTLTextMeshPro>().text = Space(m[id].ToString());
+        Nemodars[id].color = colors[1];
+        MonthName[id].enabled = true;
+        Nemodars[id].gameObject.transform.Find("o").gameObject.SetActive(true);
+    }
+
+    public long GetNumbers(string Str)
+    {
+        return long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
+    }
+
+    public string Space(string Str)
+    {
+        long a = long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
+        return string.Format("{0:n0}", a);
+    }
+
+    public int MonthFarsi()
+    {
+        System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
+        int Month = pc.GetMonth(DateTime.Now);
+        return Month;
+    }
+}
