@@ -30,7 +30,7 @@ public static class Host
 
     /// <summary>
     /// click Target.Method [arg], type Target.field text, key KeyCode, scroll y, wait seconds, show.
-    /// A Target is a script's type or a GameObject's name; Name#2 is the second one.
+    /// A Target is a GameObject's name or, when none has it, a script's type; Name#2 is the second one.
     /// </summary>
     public static void Run(string line)
     {
@@ -100,19 +100,16 @@ public static class Host
         }
     }
 
-    // Among the active GameObjects of that name with their components, and the components of that
+    // Among the active GameObjects of that name with their components, else the components of that
     // type, the first (or the Nth, for Name#N) whose selected member fits.
     static T Pick<T>(string target, Func<object, T> select, Func<T, bool> fits)
     {
         string[] parts = target.Split('#');
-        var owners = new List<object>();
-        foreach (GameObject go in Engine.Live.Where(o => o.activeInHierarchy))
+        GameObject[] live = Engine.Live.Where(o => o.activeInHierarchy).ToArray();
+        IEnumerable<object> owners = live.Where(go => go.name == parts[0]).SelectMany(go => go.GetComponents<Component>().Prepend<object>(go));
+        if (!owners.Any())
         {
-            if (go.name == parts[0])
-            {
-                owners.Add(go);
-            }
-            owners.AddRange(go.GetComponents<Component>().Where(c => go.name == parts[0] || c.GetType().Name == parts[0]));
+            owners = live.SelectMany(go => go.GetComponents<Component>().Where(c => c.GetType().Name == parts[0]));
         }
         return owners.Select(select).Where(fits).Skip(parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0).First();
     }

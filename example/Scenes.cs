@@ -77,6 +77,19 @@ public static class Scenes
         return logo;
     }
 
+    // A ScreenShot with its sound, hiding that object while it takes the picture, and the page that
+    // shows the picture for sharing.
+    static ScreenShot Shot(string name, GameObject hidden)
+    {
+        ScreenShot shot = Add<ScreenShot>(name, null);
+        shot.gameObject.AddComponent<AudioSource>();
+        shot.Result_Page = Obj("Canvas_Share", null);
+        shot.PictureHolder = Add<Image>("PictureHolder", shot.Result_Page);
+        Text("ShareButton", shot.Result_Page, "اشتراک");
+        shot.Objects = new[] { hidden };
+        return shot;
+    }
+
     static GameObject Row(GameObject parent)
     {
         FactorRow row = Add<FactorRow>("Row", parent);
@@ -204,6 +217,7 @@ public static class Scenes
         show.Parent = Obj("Rows", canvasShow);
         show.Row = Row(prefabs);
         show.InputSerach = searchBar;
+        Shot("ShowScreenShot", Obj("Buttons", canvasShow));
 
         PagesController pages = Add<PagesController>("PagesController", null);
         pages.settingController = setting;
@@ -328,21 +342,15 @@ public static class Scenes
         date.input_Day = Input("input_Day", canvasDate);
         date.date_txt = fm.FactorDate_txt;
 
-        GameObject canvasShare = Obj("Canvas_Share", null);
-        ScreenShot shot = Add<ScreenShot>("ScreenShot", null);
-        shot.gameObject.AddComponent<AudioSource>();
-        shot.Result_Page = canvasShare;
-        shot.PictureHolder = Add<Image>("PictureHolder", canvasShare);
-        Text("ShareButton", canvasShare, "اشتراک");
+        ScreenShot shot = Shot("ScreenShot", toolbar);
         shot.factorManager = fm;
-        shot.Objects = new[] { toolbar };
 
         FactorCanvasController dialogs = Add<FactorCanvasController>("FactorCanvasController", null);
         dialogs.Canvas_CreateRow = canvasRow;
         dialogs.Canvas_Afzode = canvasAfzode;
         dialogs.Canvas_Off = canvasOff;
         dialogs.Canvas_Date = canvasDate;
-        dialogs.Canvas_Share = canvasShare;
+        dialogs.Canvas_Share = shot.Result_Page;
         dialogs.Canvas_Question = Text("Canvas_Question", null, "بازگشت به منو؟").gameObject;
         dialogs.Canvas_Question.SetActive(false);
     }

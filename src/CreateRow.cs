@@ -196,7 +196,7 @@ public class CreateRow : MonoBehaviour
             decimal x = decimal.Parse(input_Amount.Text);
             decimal y = decimal.Parse(input_Fi.Text);
             decimal z = x * y;
-            input_Total.Text = z.ToString();
+            input_Total.Text = z.ToString("0");
         }
     }
 

@@ -26,16 +26,17 @@ public class FactorTests : App
     {
         NewFactor("Ali");
         Do("click SelectAmountItem.Kg_Btn");
-        AddRow("Apple", "2", "1500", "");
+        AddRow("Apple", "1.5", "1500", "");
         Do("click SelectAmountItem.Null_Btn");
         AddRow("Bread", "", "", "500");
         AddRow("Milk", "", "", "700");
         FactorManager fm = Find<FactorManager>();
         FactorRow[] rows = fm.Rows_List.Select(r => r.GetComponent<FactorRow>()).ToArray();
-        Assert.Equal("2 kg", rows[0].Amount_txt.text);
-        Assert.Equal("3,000", rows[0].Total_txt.text);
+        Assert.Equal("1.5 kg", rows[0].Amount_txt.text);
+        Assert.Equal("2,250", rows[0].Total_txt.text);
         Assert.Equal("-", rows[1].Fi_txt.text);
         Assert.Equal(new[] { true, false, true }, rows.Select(r => r.B.activeSelf));
+        Assert.Equal("3,450", fm.FactorTotal_txt.text);
 
         Do("click Row(Clone)#2.EditButton", "type CreateRow.input_Title Rye", "click CreateRow.CreateButton");
         Assert.Equal("Rye", rows[1].Title_txt.text);
@@ -121,7 +122,7 @@ public class FactorTests : App
         NewFactor("Ali");
         Do("click ScreenShot.TakeScreenShot");
         Assert.Equal("حداقل یک ردیف ایجاد کنید!", Message);
-        ScreenShot shot = Find<ScreenShot>();
+        ScreenShot shot = Engine.Live.Single(go => go.name == "ScreenShot").GetComponent<ScreenShot>();
         Assert.False(shot.Result_Page.activeSelf);
         AddRow("Apple", "", "", "100");
         Do("click ScreenShot.TakeScreenShot", "click ScreenShot.Share");

@@ -59,6 +59,8 @@ public class ListTests : App
         Assert.Contains("نام خریدار : Bob", Engine.Clipboard);
         Assert.Contains("Tea  |    |    |  2,000", Engine.Clipboard);
         Assert.Contains("Share text: ", Output.ToString());
+        Do("click ShowScreenShot.TakeScreenShotInShowFactor");
+        Assert.True(Find<ScreenShot>().Result_Page.activeSelf);
         Do("click ShowFactor.RemoveFactor");
         Assert.False(File.Exists(Path.Combine(Saved, "2大Bob.json")));
         Assert.False(show.Canvas_ShowFactor.activeSelf);
