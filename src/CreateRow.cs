@@ -157,6 +157,7 @@ public class CreateRow : MonoBehaviour
             int index = int.Parse(RowCount_txt.text);
             factorManager.RemoveFromRow_List(index - 1);
             SortRows();
+            CheckMaxRow();
             msg.Show("باموفقیت حذف شد!");
         }
         else

@@ -20,7 +20,7 @@ public class FactorCanvasController : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {
-                Canvas_CreateRow.SetActive(false);
+                FindObjectOfType<CreateRow>().Close_CanvasCreateRow();
             }
         }
         if (Canvas_Afzode.activeSelf)

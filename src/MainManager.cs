@@ -36,7 +36,7 @@ public class MainManager : MonoBehaviour
         var dir = new DirectoryInfo(Application.persistentDataPath);
 
         // A file name without '大' has no index 1, which throws during the search.
-        var info = dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).Where(p => p.Name.Split('大')[1].Contains(txt) || p.Name.Split('大')[0].Contains(txt));
+        var info = dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).Where(p => Path.GetFileNameWithoutExtension(p.Name).Split('大')[1].Contains(txt) || p.Name.Split('大')[0].Contains(txt));
 
         foreach (var file in info)
         {

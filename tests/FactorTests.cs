@@ -66,6 +66,8 @@ public class FactorTests : App
         Assert.True(Find<CreateRow>().CreateRow_Button.activeSelf);
         AddRow("Tea", "", "", "100");
         Assert.False(Find<CreateRow>().CreateRow_Button.activeSelf);
+        Do("click Row(Clone)#4.EditButton", "click CreateRow.Remove");
+        Assert.True(Find<CreateRow>().CreateRow_Button.activeSelf);
     }
 
     [Fact]
@@ -154,15 +156,18 @@ public class FactorTests : App
     }
 
     [Fact]
-    public void EscapeClosesEveryOpenDialog()
+    public void EscapeClosesEveryOpenDialogAndEndsARowEdit()
     {
         NewFactor("Ali");
-        Do("click CreateRow.Open_CanvasCreateRow", "click Add_Afzode.Open_CanvasAddAfzode", "click Add_Off.Open_CanvasAddOff",
+        AddRow("Apple", "", "", "1000");
+        Do("click Row(Clone).EditButton", "click Add_Afzode.Open_CanvasAddAfzode", "click Add_Off.Open_CanvasAddOff",
             "click EditDate.Open_CanvasAddOff", "key Escape");
         FactorCanvasController dialogs = Find<FactorCanvasController>();
         Assert.False(dialogs.Canvas_CreateRow.activeSelf);
         Assert.False(dialogs.Canvas_Afzode.activeSelf);
         Assert.False(dialogs.Canvas_Off.activeSelf);
         Assert.False(dialogs.Canvas_Date.activeSelf);
+        AddRow("Milk", "", "", "2000");
+        Assert.Equal("Milk", Find<FactorManager>().Rows_List[1].GetComponent<FactorRow>().Title_txt.text);
     }
 }

@@ -41,6 +41,8 @@ public class ListTests : App
         Assert.False(main.PlaceHolder.activeSelf);
         Do("type MainManager.input_Search 2", "click MainManager.Searching");
         Assert.Equal(new[] { "2" }, Numbers(load));
+        Do("type MainManager.input_Search s", "click MainManager.Searching");
+        Assert.Empty(Numbers(load));
         Do("type MainManager.input_Search", "click MainManager.Searching");
         Assert.Equal(new[] { "3", "2", "1" }, Numbers(load));
         Assert.True(main.PlaceHolder.activeSelf);
