@@ -168,6 +168,8 @@ public static class Scenes
         GameObject canvasTheme = Obj("CanvasTheme", null, false);
         Themes themes = Add<Themes>("Themes", null);
         themes.t = Enumerable.Range(0, ThemeCount).Select(i => Add<Toggle>("Theme" + i, canvasTheme)).ToArray();
+        ToggleGroup group = canvasTheme.AddComponent<ToggleGroup>();
+        Array.ForEach(themes.t, toggle => toggle.group = group);
 
         GameObject canvasWait = Text("CanvasWaitForAmar", null, "...").gameObject;
         canvasWait.SetActive(false);
@@ -322,7 +324,7 @@ public static class Scenes
         afzode.Canvas_AddAfzode = canvasAfzode;
         afzode.input_Afzode = Input("input_Afzode", canvasAfzode);
         afzode.Afzode_txt = fm.FactorAfzode_txt;
-        afzode.ItemSpace = Obj("AfzodeSpace", sheet, false);
+        afzode.ItemSpace = Obj("AfzodeSpace", canvasAfzode, false);
         afzode.AfzodeSpace_txt = Text("AfzodeSpace_txt", afzode.ItemSpace);
 
         GameObject canvasOff = Obj("Canvas_AddOff", null, false);
@@ -330,7 +332,7 @@ public static class Scenes
         off.Canvas_AddOff = canvasOff;
         off.input_Off = Input("input_Off", canvasOff);
         off.Off_txt = fm.FactorOff_txt;
-        off.ItemSpace = Obj("OffSpace", sheet, false);
+        off.ItemSpace = Obj("OffSpace", canvasOff, false);
         off.OffSpace_txt = Text("OffSpace_txt", off.ItemSpace);
         off.total_txt = fm.FactorTotal_txt;
 

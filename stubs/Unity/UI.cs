@@ -2,6 +2,7 @@
 // UnityEngine.SceneManagement, UnityEngine.Events). Not the engine's code: written from the calls
 // that the scripts in src/ make. Nothing is drawn: a graphic keeps its colour and a list its
 // scroll position.
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -56,9 +57,33 @@ namespace UnityEngine.UI
     {
     }
 
+    public class ToggleGroup : MonoBehaviour
+    {
+    }
+
+    /// <summary>
+    /// Turning a toggle on turns the other toggles of its group off.
+    /// </summary>
     public class Toggle : MonoBehaviour
     {
-        public bool isOn;
+        public ToggleGroup group;
+        bool on;
+
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                foreach (Toggle other in Engine.Objects.Select(o => o.GetComponent<Toggle>()))
+                {
+                    if (value && group && other && other.group == group)
+                    {
+                        other.on = false;
+                    }
+                }
+                on = value;
+            }
+        }
     }
 
     public class InputField : MonoBehaviour
