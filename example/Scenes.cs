@@ -263,7 +263,7 @@ public static class Scenes
         GetNews news = Add<GetNews>("GetNews", null);
         news.image = Add<Image>("NewsImage", null);
         news.image.sprite = new Sprite();
-        Add<RotateObject>("RotateObject", null).RotateSpeed = 2;
+        Add<RotateObject>("RotateObject", null).RotateSpeed = 40;
         GameObject frame = Obj("Frame", null);
         Size(frame.transform, 300, 200);
         Add<SetSize>("SetSize", frame);

@@ -16,6 +16,11 @@ public class Add_Afzode : MonoBehaviour
         MobileInput.OnShowKeyboard += OnShowKeyboard;
     }
 
+    void OnDestroy()
+    {
+        MobileInput.OnShowKeyboard -= OnShowKeyboard;
+    }
+
     private void OnShowKeyboard(bool isShow, int height)
     {
         Debug.LogFormat("Keyboad action, show = {0}, height = {1}", isShow, height);
@@ -52,7 +57,7 @@ public class Add_Afzode : MonoBehaviour
 
     public void Confirm()
     {
-        Afzode_txt.text = input_Afzode.Text;
+        Afzode_txt.text = input_Afzode.Text == string.Empty ? "0" : input_Afzode.Text;
         Canvas_AddAfzode.SetActive(false);
     }
 }

@@ -18,6 +18,11 @@ public class Add_Off : MonoBehaviour
         MobileInput.OnShowKeyboard += OnShowKeyboard;
     }
 
+    void OnDestroy()
+    {
+        MobileInput.OnShowKeyboard -= OnShowKeyboard;
+    }
+
     private void Start()
     {
         msg = FindObjectOfType<MessageBox>();
@@ -60,7 +65,9 @@ public class Add_Off : MonoBehaviour
 
     public void Confirm()
     {
-        long InputOff = long.Parse(input_Off.Text);
+        // An empty field confirms no discount.
+        string Off = input_Off.Text == string.Empty ? "0" : input_Off.Text;
+        long InputOff = long.Parse(Off);
         long Total = long.Parse(System.Text.RegularExpressions.Regex.Replace(total_txt.text, "[^0-9]", ""));
 
         if (InputOff >= Total)
@@ -68,7 +75,7 @@ public class Add_Off : MonoBehaviour
             msg.Error("مبلغ تخفیف > مبلغ کل");
             return;
         }
-        Off_txt.text = Space(input_Off.Text);
+        Off_txt.text = Space(Off);
         Canvas_AddOff.SetActive(false);
     }
 

@@ -27,6 +27,7 @@ public class CheckVersion : MonoBehaviour
                 PanelUpdate.SetActive(true);
             }
         }
+        uwr.Dispose();
     }
 
     public void UpdateBtn()

@@ -21,6 +21,11 @@ public class CreateFactor : MonoBehaviour
         MobileInput.OnShowKeyboard += OnShowKeyboard;
     }
 
+    void OnDestroy()
+    {
+        MobileInput.OnShowKeyboard -= OnShowKeyboard;
+    }
+
     void OnShowKeyboard(bool isShow, int height)
     {
         Debug.LogFormat("Keyboad action, show = {0}, height = {1}", isShow, height);

@@ -34,6 +34,11 @@ public class CreateRow : MonoBehaviour
     {
         MobileInput.OnShowKeyboard += OnShowKeyboard;
     }
+
+    void OnDestroy()
+    {
+        MobileInput.OnShowKeyboard -= OnShowKeyboard;
+    }
     private void Start()
     {
         msg = FindObjectOfType<MessageBox>();

@@ -23,6 +23,11 @@ public class EditDate : MonoBehaviour
         MobileInput.OnShowKeyboard += OnShowKeyboard;
     }
 
+    void OnDestroy()
+    {
+        MobileInput.OnShowKeyboard -= OnShowKeyboard;
+    }
+
     void Start()
     {
         msg = FindObjectOfType<MessageBox>();

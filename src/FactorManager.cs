@@ -236,7 +236,8 @@ public class FactorManager : MonoBehaviour
             PayFact = TotalFactor - FactorOff;
         }
 
-        return Space(PayFact.ToString());
+        // Space drops the minus sign, so a discount above the total keeps it here.
+        return (PayFact < 0 ? "-" : "") + Space(PayFact.ToString());
     }
     /// <summary>
     /// Throws when Str contains no digits, so the VAT and discount fields must always show at least

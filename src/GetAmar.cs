@@ -92,9 +92,9 @@ public class GetAmar : MonoBehaviour
     {
         System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
         DateTime miladi1 = pc.ToDateTime(year, 01, 1, 0, 0, 0, 0);
-        DateTime miladi2 = miladi1.AddYears(1);
+        DateTime miladi2 = pc.AddYears(miladi1, 1);
         var f = new DirectoryInfo(Application.persistentDataPath).GetFiles("*.json")
-            .Where(pre => pre.LastWriteTimeUtc >= miladi1 && pre.LastWriteTimeUtc < miladi2)
+            .Where(pre => pre.LastWriteTime >= miladi1 && pre.LastWriteTime < miladi2)
             .OrderBy(x => x.LastWriteTime)
             .Select(x => new { x.FullName });
         foreach (var item in f)

@@ -30,6 +30,7 @@ public class MessageBox : MonoBehaviour
         Message_Box.GetComponent<Image>().color = color[0];
         Message.color = Color.white;
         Message.text = MessageText;
+        StopAllCoroutines();
         StartCoroutine(WaitForHide());
     }
 
@@ -39,6 +40,7 @@ public class MessageBox : MonoBehaviour
         Message_Box.GetComponent<Image>().color = color[1];
         Message.color = Color.white;
         Message.text = MessageText;
+        StopAllCoroutines();
         StartCoroutine(WaitForHide());
     }
 
@@ -48,6 +50,7 @@ public class MessageBox : MonoBehaviour
         Message_Box.GetComponent<Image>().color = color[2];
         Message.color = color[3];
         Message.text = MessageText;
+        StopAllCoroutines();
         StartCoroutine(WaitForHide());
     }
 

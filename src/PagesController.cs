@@ -48,6 +48,7 @@ public class PagesController : MonoBehaviour
         CanvasMain.SetActive(false);
         CanvasWaitForAmar.SetActive(false);
         CanvasSetting.SetActive(true);
+        StopAllCoroutines();
         // Runs after the canvas is active, since OpenSetting fills fields and starts coroutines on
         // it.
         settingController.OpenSetting();
@@ -85,6 +86,7 @@ public class PagesController : MonoBehaviour
         CanvasWaitForAmar.SetActive(false);
 
         CanvasTheme.SetActive(true);
+        StopAllCoroutines();
         thems.SelectToggle();
 
     }
@@ -137,6 +139,7 @@ public class PagesController : MonoBehaviour
         CanvasWaitForAmar.SetActive(false);
 
         CanvasMain.SetActive(true);
+        StopAllCoroutines();
     }
 
     /// <summary>

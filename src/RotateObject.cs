@@ -7,6 +7,6 @@ public class RotateObject : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Rotate(0, 0, RotateSpeed);
+        transform.Rotate(0, 0, RotateSpeed * Time.deltaTime);
     }
 }

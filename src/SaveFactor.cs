@@ -26,18 +26,21 @@ public class SaveFactor : MonoBehaviour
             return;
         }
 
-        // The file name joins the invoice number and customer name, so both must be legal in a
-        // file name.
+        // The file name joins the invoice number and customer name; each character of the name
+        // that a file name can't hold becomes '_'.
         string json = JsonUtility.ToJson(Data);
-        string path = Application.persistentDataPath + "/" + Data.FactorNum + "大" + Data.Name + ".json";
+        string path = Application.persistentDataPath + "/" + Data.FactorNum + "大" + string.Join("_", Data.Name.Split(Path.GetInvalidFileNameChars())) + ".json";
 
-        // If that file already exists nothing is written and no message is shown.
         if (!File.Exists(path))
         {
             File.WriteAllText(path, json);
             msg.Show2("فاکتور با موفقیت ذخیره شد!");
             IsSaved = true;
             SceneManager.LoadScene("Main");
+        }
+        else
+        {
+            msg.Error("فاکتور قبلا ذخیره شده است!");
         }
 
     }

@@ -47,22 +47,20 @@ public class ScreenShot : MonoBehaviour
     }
     void ScreenshotCaptured(Sprite sprite)
     {
-        // A null sprite skips VisableTrueObj, so the hidden objects stay hidden after a failed
-        // capture.
+        VisableTrueObj();
+        FindObjectOfType<CreateRow>().CheckMaxRow();
         if (sprite != null)
         {
             PictureHolder.sprite = sprite;
-            VisableTrueObj();
             Result_Page.SetActive(true);
-            FindObjectOfType<CreateRow>().CheckMaxRow();
         }
     }
     void ScreenshotInShowFactorCaptured(Sprite sprite)
     {
+        VisableTrueObj();
         if (sprite != null)
         {
             PictureHolder.sprite = sprite;
-            VisableTrueObj();
             Result_Page.SetActive(true);
         }
     }

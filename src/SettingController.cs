@@ -234,11 +234,13 @@ public class SettingController : MonoBehaviour
                 if (id == 0)
                 {
                     Logo.gameObject.SetActive(true);
+                    Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
                     Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = tex;
                 }
                 if (id == 1)
                 {
                     Key.gameObject.SetActive(true);
+                    Destroy(Key.GetComponent<RawImage>().texture);
                     Key.GetComponent<RawImage>().texture = tex;
                 }
 
@@ -261,12 +263,14 @@ public class SettingController : MonoBehaviour
     {
         if (id == 0)
         {
+            Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
             Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = null;
             Logo.gameObject.SetActive(false);
             File.Delete(Application.persistentDataPath + "/Logo.png");
         } 
         if (id == 1)
         {
+            Destroy(Key.GetComponent<RawImage>().texture);
             Key.GetComponent<RawImage>().texture = null;
             Key.gameObject.SetActive(false);
             File.Delete(Application.persistentDataPath + "/Key.png");

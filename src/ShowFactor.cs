@@ -107,11 +107,17 @@ public class ShowFactor : MonoBehaviour
     }
 
     /// <summary>
-    /// Empties every field, drops the loaded data and destroys the row objects before the list is
-    /// cleared.
+    /// Empties every field, drops the loaded data, logo and stamp, and destroys the row objects
+    /// before the list is cleared.
     /// </summary>
     public void Clear()
     {
+        // A destroyed texture is null, so the next Init loads the current logo and stamp.
+        Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
+        Logo.gameObject.SetActive(false);
+        Logo.transform.parent.GetComponent<Image>().enabled = true;
+        Destroy(Key.GetComponent<RawImage>().texture);
+        Key.gameObject.SetActive(false);
         CompanyName_txt.text = string.Empty;
         CompanyAddressAndPhone_txt.text = string.Empty;
         CompanyCard_txt.text = string.Empty;

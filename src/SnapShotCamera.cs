@@ -48,6 +48,7 @@ public class SnapShotCamera : MonoBehaviour
             RenderTexture.active = snapCam.targetTexture;
             snapShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
             byte[] bytes = snapShot.EncodeToPNG();
+            Destroy(snapShot);
             File.WriteAllBytes(SnapShotName(), bytes);
             Debug.Log("Snapshot Taken!");
             snapCam.gameObject.SetActive(false);

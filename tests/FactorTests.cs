@@ -85,6 +85,11 @@ public class FactorTests : App
         Assert.Equal("10,000", fm.FactorOff_txt.text);
         Assert.Equal("208,000", fm.FactorPayTotal_txt.text);
         Assert.False(Find<Add_Off>().Canvas_AddOff.activeSelf);
+        Do("click Add_Off.Open_CanvasAddOff", "type Add_Off.input_Off", "click Add_Off.Confirm",
+            "click Add_Afzode.Open_CanvasAddAfzode", "type Add_Afzode.input_Afzode", "click Add_Afzode.Confirm");
+        Assert.False(Find<Add_Off>().Canvas_AddOff.activeSelf);
+        Assert.Equal("0", fm.FactorOff_txt.text);
+        Assert.Equal("200,000", fm.FactorPayTotal_txt.text);
     }
 
     [Fact]
@@ -151,8 +156,11 @@ public class FactorTests : App
         Assert.Equal("100", saved.PayTotal);
         Assert.Equal("Apple", saved.Rows[0].Title);
         Assert.Equal(Month, int.Parse(saved.Month));
-        NewFactor("Bob");
+        NewFactor("Bob/Ray");
         Assert.Equal("2", Find<FactorManager>().FactorNumber_txt.text);
+        AddRow("Pear", "", "", "100");
+        Do("click FactorManager.SaveFactor");
+        Assert.True(File.Exists(Path.Combine(Saved, "2大Bob_Ray.json")));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's values and services (UnityEngine): vectors, colours, input,
-// logging, the app's folders, PlayerPrefs, JsonUtility, textures, camera, sound and clipboard.
+// frame time, logging, the app's folders, PlayerPrefs, JsonUtility, textures, camera, sound and
+// clipboard.
 // Not the engine's code: written from the calls that the scripts in src/ make. There is no
 // renderer, speaker or screen: a camera draws nothing and a PNG comes out blank.
 using System;
@@ -116,6 +117,11 @@ namespace UnityEngine
         {
             return Engine.Keys.Contains(key);
         }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime => Engine.DeltaTime;
     }
 
     public static class Debug

@@ -187,6 +187,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);
@@ -471,6 +476,11 @@ namespace UnityEngine
             return c;
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            Coroutines.RemoveAll(c => c.Owner == owner);
+        }
+
         // Runs the coroutine to its next yield; false once it has ended.
         static bool Step(Coroutine c)
         {
@@ -507,14 +517,23 @@ namespace UnityEngine
             }
         }
 
+        // OnDestroy is called on a script that has woken.
         static void Kill(Object o)
         {
+            if (o is MonoBehaviour script && script.Awoken && !script.Destroyed)
+            {
+                Call(script, "OnDestroy");
+            }
             o.Destroyed = true;
             if (o is GameObject go)
             {
                 for (int i = go.transform.childCount - 1; i >= 0; i--)
                 {
                     Kill(go.transform.GetChild(i).gameObject);
+                }
+                foreach (MonoBehaviour mb in go.Components.OfType<MonoBehaviour>().Where(m => m.Awoken && !m.Destroyed).ToList())
+                {
+                    Call(mb, "OnDestroy");
                 }
                 go.Components.ForEach(c => c.Destroyed = true);
                 go.transform.SetParent(null, false);

@@ -17,7 +17,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         HttpRequestMessage message;
@@ -58,6 +58,11 @@ namespace UnityEngine.Networking
             {
                 error = e.Message;
             }
+        }
+
+        public void Dispose()
+        {
+            message.Dispose();
         }
 
         static Uri Local(string url)
