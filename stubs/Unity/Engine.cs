@@ -476,9 +476,13 @@ namespace UnityEngine
             return c;
         }
 
+        // A stopped coroutine loses its owner, and the next frame drops it.
         internal static void StopCoroutines(MonoBehaviour owner)
         {
-            Coroutines.RemoveAll(c => c.Owner == owner);
+            foreach (Coroutine c in Coroutines.Where(running => running.Owner == owner))
+            {
+                c.Owner = null;
+            }
         }
 
         // Runs the coroutine to its next yield; false once it has ended.
