@@ -521,12 +521,20 @@ namespace UnityEngine
             }
         }
 
-        // OnDestroy is called on a script that has woken.
-        static void Kill(Object o)
+        // OnDestroy is called once on a script that has woken.
+        static void End(MonoBehaviour script)
         {
-            if (o is MonoBehaviour script && script.Awoken && !script.Destroyed)
+            if (script.Awoken && !script.Destroyed)
             {
                 Call(script, "OnDestroy");
+            }
+        }
+
+        static void Kill(Object o)
+        {
+            if (o is MonoBehaviour script)
+            {
+                End(script);
             }
             o.Destroyed = true;
             if (o is GameObject go)
@@ -535,10 +543,7 @@ namespace UnityEngine
                 {
                     Kill(go.transform.GetChild(i).gameObject);
                 }
-                foreach (MonoBehaviour mb in go.Components.OfType<MonoBehaviour>().Where(m => m.Awoken && !m.Destroyed).ToList())
-                {
-                    Call(mb, "OnDestroy");
-                }
+                go.Components.OfType<MonoBehaviour>().ToList().ForEach(End);
                 go.Components.ForEach(c => c.Destroyed = true);
                 go.transform.SetParent(null, false);
                 Objects.Remove(go);
