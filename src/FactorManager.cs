@@ -95,8 +95,7 @@ public class FactorManager : MonoBehaviour
         }
 
 
-        Profile profile = new Profile();
-        profile = PI.LoadProfileInfo();
+        Profile profile = PI.LoadProfileInfo();
         CompanyName_txt.text = profile.Name;
         CompanyAddressAndPhone_txt.text = "آدرس : " + profile.Address + "<br>تلفن : " + profile.Phone;
         CompanyCard_txt.text = profile.Card;

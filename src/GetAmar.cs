@@ -100,8 +100,7 @@ public class GetAmar : MonoBehaviour
         foreach (var item in f)
         {
             string h = File.ReadAllText(item.FullName);
-            Factor_Data data = new Factor_Data();
-            data = JsonUtility.FromJson<Factor_Data>(h);
+            Factor_Data data = JsonUtility.FromJson<Factor_Data>(h);
             int month = int.Parse(data.Month);
             long gotNumber = GetNumbers(data.PayTotal);
             m[--month] += gotNumber;

@@ -41,8 +41,7 @@ public class GetNews : MonoBehaviour
         {
             string fileData = File.ReadAllText(path);
 
-            img i = new img();
-            i = JsonUtility.FromJson<img>(fileData);
+            img i = JsonUtility.FromJson<img>(fileData);
             image.sprite = i.sp;
         }
     }

@@ -81,8 +81,7 @@ public class LoadFactors : MonoBehaviour
         foreach (var info in infos)
         {
             string jsonDataLoad = File.ReadAllText(info.FullName);
-            Factor_Data data_load = new Factor_Data();
-            data_load = JsonUtility.FromJson<Factor_Data>(jsonDataLoad);
+            Factor_Data data_load = JsonUtility.FromJson<Factor_Data>(jsonDataLoad);
             AllData.Add(data_load);
 
             // FactorNum must be numeric, or long.Parse throws and the remaining files in this

@@ -41,8 +41,7 @@ public class MainManager : MonoBehaviour
         foreach (var file in info)
         {
             string jsonDataLoad = File.ReadAllText(file.FullName);
-            Factor_Data data_load = new Factor_Data();
-            data_load = JsonUtility.FromJson<Factor_Data>(jsonDataLoad);
+            Factor_Data data_load = JsonUtility.FromJson<Factor_Data>(jsonDataLoad);
             loadFactors.CreateItem(data_load, long.Parse(data_load.FactorNum), file.Name);
         }
 

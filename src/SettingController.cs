@@ -92,10 +92,8 @@ public class SettingController : MonoBehaviour
     {
         Canvas_Setting.SetActive(true);
 
-        Profile p = new Profile();
-        // LoadProfileInfo hands back the same instance PI holds, so the new Profile above is
-        // dropped at once.
-        p = PI.LoadProfileInfo();
+        // LoadProfileInfo hands back the same instance PI holds.
+        Profile p = PI.LoadProfileInfo();
         PI.Profile_Data = p;
 
         // A key never saved reads as an empty string, so a first visit writes a placeholder and

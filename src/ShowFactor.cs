@@ -71,8 +71,7 @@ public class ShowFactor : MonoBehaviour
     /// </summary>
     private void Init()
     {
-        Profile p = new Profile();
-        p = PI.LoadProfileInfo();
+        Profile p = PI.LoadProfileInfo();
 
         CompanyName_txt.text = p.Name;
         // The br tag makes TextMeshPro draw the phone on a second line.
@@ -229,8 +228,7 @@ public class ShowFactor : MonoBehaviour
 
     string GetFactorDataForStringShare()
     {
-        string msg = string.Empty;
-        msg = "عنوان  |  مقدار  |  فی  |  جمع کل (تومان)" + "\n";
+        string msg = "عنوان  |  مقدار  |  فی  |  جمع کل (تومان)" + "\n";
         for (int i = 0; i < fd.Rows.Count; i++)
         {
             msg += fd.Rows[i].Title + "  |  " + fd.Rows[i].Amount + "  |  " + Space(fd.Rows[i].Fi) + "  |  " + Space(fd.Rows[i].Total) + "\n";
