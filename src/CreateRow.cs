@@ -148,7 +148,7 @@ public class CreateRow : MonoBehaviour
     public void Edit(RowDetails rd)
     {
         int index = rd.RowCount;
-        GameObject ro = factorManager.Rows_List[index - 1].gameObject;
+        GameObject ro = factorManager.Rows_List[index - 1];
         ro.GetComponent<FactorRow>().rowDetails = rd;
         ro.GetComponent<FactorRow>().SetRowDetails();
         Close_CanvasCreateRow();

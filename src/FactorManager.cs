@@ -86,7 +86,7 @@ public class FactorManager : MonoBehaviour
             // The next number comes from the newest saved file by creation time, taking the name
             // part before '大' plus one; for example "41大..." gives 42. A name without a numeric
             // prefix makes long.Parse throw.
-            long a = (long.Parse(dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).First().Name.Split('大')[0]));
+            long a = long.Parse(dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).First().Name.Split('大')[0]);
             FactorNumber_txt.text = (a + 1).ToString();
         }
         else
@@ -120,14 +120,14 @@ public class FactorManager : MonoBehaviour
 
             if (id == 0)
             {
-                Logo.gameObject.SetActive(true);
+                Logo.SetActive(true);
                 Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = texture;
                 // Hides the parent's Image once a logo exists, so the logo replaces it.
                 Logo.transform.parent.GetComponent<Image>().enabled = false;
             }
             if (id == 1)
             {
-                Key.gameObject.SetActive(true);
+                Key.SetActive(true);
                 Key.GetComponent<RawImage>().texture = texture;
             }
         }
@@ -195,8 +195,7 @@ public class FactorManager : MonoBehaviour
         {
             // Input with no digits at all leaves an empty string, and long.Parse throws on it.
             long convertedString = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
-            var financialNumber = string.Format("{0:n0}", convertedString);
-            return financialNumber;
+            return string.Format("{0:n0}", convertedString);
         }
     }
     /// <summary>
@@ -208,8 +207,7 @@ public class FactorManager : MonoBehaviour
         long total = 0;
         for (int i = 0; i < Rows_List.Count; i++)
         {
-            string a = (Rows_List[i].GetComponent<FactorRow>().rowDetails.Total);
-            total = total + long.Parse(a);
+            total = total + long.Parse(Rows_List[i].GetComponent<FactorRow>().rowDetails.Total);
         }
         return Space(total.ToString());
     }
@@ -244,8 +242,7 @@ public class FactorManager : MonoBehaviour
     /// </summary>
     public long GetNumbers(string Str)
     {
-        long convertedString = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
-        return convertedString;
+        return long.Parse(Regex.Replace(Str, "[^0-9]", ""));
     }
 
     public void CopyStringFactor()

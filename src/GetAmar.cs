@@ -126,11 +126,11 @@ public class GetAmar : MonoBehaviour
         {
             if (m[i] == 0)
             {
-                Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta.x, 0);
+                Nemodars[i].rectTransform.sizeDelta = new Vector2(Nemodars[i].rectTransform.sizeDelta.x, 0);
             }
             else
             {
-                Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Nemodars[i].gameObject.GetComponent<RectTransform>().sizeDelta.x, (SizeY * m[i]) / mMax);
+                Nemodars[i].rectTransform.sizeDelta = new Vector2(Nemodars[i].rectTransform.sizeDelta.x, (SizeY * m[i]) / mMax);
             }
         }
     }
@@ -146,13 +146,13 @@ public class GetAmar : MonoBehaviour
             {
                 Nemodars[i].color = colors[0];
                 MonthName[i].enabled = false;
-                Nemodars[i].gameObject.transform.Find("o").gameObject.SetActive(false);
+                Nemodars[i].transform.Find("o").gameObject.SetActive(false);
 
             }
         }
         else
         {
-            ClickOnNemodar((MonthNow - 1));
+            ClickOnNemodar(MonthNow - 1);
         }
     }
 
@@ -162,14 +162,14 @@ public class GetAmar : MonoBehaviour
         {
             Nemodars[i].color = colors[0];
             MonthName[i].enabled = false;
-            Nemodars[i].gameObject.transform.Find("o").gameObject.SetActive(false);
+            Nemodars[i].transform.Find("o").gameObject.SetActive(false);
         }
         Box.SetActive(true);
-        Box.transform.position = new Vector3(Nemodars[id].gameObject.transform.position.x, Box.transform.position.y, Box.transform.position.z);
+        Box.transform.position = new Vector3(Nemodars[id].transform.position.x, Box.transform.position.y, Box.transform.position.z);
         Box.transform.Find("MonthTotal_txt").GetComponent<RTLTextMeshPro>().text = Space(m[id].ToString());
         Nemodars[id].color = colors[1];
         MonthName[id].enabled = true;
-        Nemodars[id].gameObject.transform.Find("o").gameObject.SetActive(true);
+        Nemodars[id].transform.Find("o").gameObject.SetActive(true);
     }
 
     public long GetNumbers(string Str)
@@ -186,7 +186,6 @@ public class GetAmar : MonoBehaviour
     public int MonthFarsi()
     {
         System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
-        int Month = pc.GetMonth(DateTime.Now);
-        return Month;
+        return pc.GetMonth(DateTime.Now);
     }
 }

@@ -45,7 +45,7 @@ public class SetSize : MonoBehaviour
             size.y = transform.parent.GetComponent<RectTransform>().rect.size.y;
             // e.g. FirstSize 400x100 with a parent height of 50 gives a width of 200; FirstSize.y
             // must not be zero.
-            size.x = (size.y * FirstSize.x) / (FirstSize.y);
+            size.x = size.y * FirstSize.x / FirstSize.y;
             GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y);
         }
     }

@@ -231,13 +231,13 @@ public class SettingController : MonoBehaviour
 
                 if (id == 0)
                 {
-                    Logo.gameObject.SetActive(true);
+                    Logo.SetActive(true);
                     Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
                     Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = tex;
                 }
                 if (id == 1)
                 {
-                    Key.gameObject.SetActive(true);
+                    Key.SetActive(true);
                     Destroy(Key.GetComponent<RawImage>().texture);
                     Key.GetComponent<RawImage>().texture = tex;
                 }
@@ -263,14 +263,14 @@ public class SettingController : MonoBehaviour
         {
             Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
             Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = null;
-            Logo.gameObject.SetActive(false);
+            Logo.SetActive(false);
             File.Delete(Application.persistentDataPath + "/Logo.png");
         } 
         if (id == 1)
         {
             Destroy(Key.GetComponent<RawImage>().texture);
             Key.GetComponent<RawImage>().texture = null;
-            Key.gameObject.SetActive(false);
+            Key.SetActive(false);
             File.Delete(Application.persistentDataPath + "/Key.png");
         }
     }

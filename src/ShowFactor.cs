@@ -113,10 +113,10 @@ public class ShowFactor : MonoBehaviour
     {
         // A destroyed texture is null, so the next Init loads the current logo and stamp.
         Destroy(Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture);
-        Logo.gameObject.SetActive(false);
+        Logo.SetActive(false);
         Logo.transform.parent.GetComponent<Image>().enabled = true;
         Destroy(Key.GetComponent<RawImage>().texture);
-        Key.gameObject.SetActive(false);
+        Key.SetActive(false);
         CompanyName_txt.text = string.Empty;
         CompanyAddressAndPhone_txt.text = string.Empty;
         CompanyCard_txt.text = string.Empty;
@@ -151,14 +151,14 @@ public class ShowFactor : MonoBehaviour
 
                 if (id == 0)
                 {
-                    Logo.gameObject.SetActive(true);
+                    Logo.SetActive(true);
                     Logo.transform.Find("LogoMask").Find("Logo").GetComponent<RawImage>().texture = tex;
                     // Once a logo is loaded the parent's placeholder image is hidden.
                     Logo.transform.parent.GetComponent<Image>().enabled = false;
                 }
                 if (id == 1)
                 {
-                    Key.gameObject.SetActive(true);
+                    Key.SetActive(true);
                     Key.GetComponent<RawImage>().texture = tex;
                 }
 
