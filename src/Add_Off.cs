@@ -81,7 +81,7 @@ public class Add_Off : MonoBehaviour
 
     public string Space(string Str)
     {
-        long a = long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
-        return string.Format("{0:n0}", a);
+        long number = long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
+        return string.Format("{0:n0}", number);
     }
 }

@@ -125,22 +125,22 @@ public class CreateRow : MonoBehaviour
 
     public void Create(RowDetails rd)
     {
-        GameObject ro = Instantiate(Row, Parent.transform.position, Quaternion.identity);
-        ro.transform.SetParent(Parent.transform, false); 
-        ro.GetComponent<FactorRow>().rowDetails = rd;
-        ro.GetComponent<FactorRow>().SetRowDetails();
+        GameObject row = Instantiate(Row, Parent.transform.position, Quaternion.identity);
+        row.transform.SetParent(Parent.transform, false); 
+        row.GetComponent<FactorRow>().rowDetails = rd;
+        row.GetComponent<FactorRow>().SetRowDetails();
         if (factorManager.Rows_List.Count % 2 == 0)
         {
-            ro.GetComponent<FactorRow>().B.SetActive(true);
-            ro.GetComponent<FactorRow>().A.SetActive(false);
+            row.GetComponent<FactorRow>().B.SetActive(true);
+            row.GetComponent<FactorRow>().A.SetActive(false);
         }
         else
         {
-            ro.GetComponent<FactorRow>().A.SetActive(true);
-            ro.GetComponent<FactorRow>().B.SetActive(false);
+            row.GetComponent<FactorRow>().A.SetActive(true);
+            row.GetComponent<FactorRow>().B.SetActive(false);
         }
         CreateRow_Button.transform.SetSiblingIndex(Parent.transform.childCount);
-        factorManager.Rows_List.Add(ro);
+        factorManager.Rows_List.Add(row);
         ResetInputs();
         Close_CanvasCreateRow();
     }
@@ -148,9 +148,9 @@ public class CreateRow : MonoBehaviour
     public void Edit(RowDetails rd)
     {
         int index = rd.RowCount;
-        GameObject ro = factorManager.Rows_List[index - 1];
-        ro.GetComponent<FactorRow>().rowDetails = rd;
-        ro.GetComponent<FactorRow>().SetRowDetails();
+        GameObject row = factorManager.Rows_List[index - 1];
+        row.GetComponent<FactorRow>().rowDetails = rd;
+        row.GetComponent<FactorRow>().SetRowDetails();
         Close_CanvasCreateRow();
         msg.Show("با موفقیت ویرایش شد!");
     }

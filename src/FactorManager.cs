@@ -86,8 +86,8 @@ public class FactorManager : MonoBehaviour
             // The next number comes from the newest saved file by creation time, taking the name
             // part before '大' plus one; for example "41大..." gives 42. A name without a numeric
             // prefix makes long.Parse throw.
-            long a = long.Parse(dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).First().Name.Split('大')[0]);
-            FactorNumber_txt.text = (a + 1).ToString();
+            long lastNumber = long.Parse(dir.GetFiles("*.json").OrderByDescending(n => n.CreationTime).First().Name.Split('大')[0]);
+            FactorNumber_txt.text = (lastNumber + 1).ToString();
         }
         else
         {
@@ -194,8 +194,8 @@ public class FactorManager : MonoBehaviour
         else
         {
             // Input with no digits at all leaves an empty string, and long.Parse throws on it.
-            long convertedString = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
-            return string.Format("{0:n0}", convertedString);
+            long number = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
+            return string.Format("{0:n0}", number);
         }
     }
     /// <summary>

@@ -70,8 +70,8 @@ public class FactorRow : MonoBehaviour
         string value = string.Empty;
         if (Str != string.Empty)
         {
-            long convertedString = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
-            value = string.Format("{0:n0}", convertedString);
+            long number = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
+            value = string.Format("{0:n0}", number);
         }
         else
         {

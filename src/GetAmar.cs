@@ -93,14 +93,14 @@ public class GetAmar : MonoBehaviour
         System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
         DateTime miladi1 = pc.ToDateTime(year, 01, 1, 0, 0, 0, 0);
         DateTime miladi2 = pc.AddYears(miladi1, 1);
-        var f = new DirectoryInfo(Application.persistentDataPath).GetFiles("*.json")
+        var files = new DirectoryInfo(Application.persistentDataPath).GetFiles("*.json")
             .Where(pre => pre.LastWriteTime >= miladi1 && pre.LastWriteTime < miladi2)
             .OrderBy(x => x.LastWriteTime)
             .Select(x => new { x.FullName });
-        foreach (var item in f)
+        foreach (var item in files)
         {
-            string h = File.ReadAllText(item.FullName);
-            Factor_Data data = JsonUtility.FromJson<Factor_Data>(h);
+            string json = File.ReadAllText(item.FullName);
+            Factor_Data data = JsonUtility.FromJson<Factor_Data>(json);
             int month = int.Parse(data.Month);
             long gotNumber = GetNumbers(data.PayTotal);
             m[--month] += gotNumber;
@@ -179,8 +179,8 @@ public class GetAmar : MonoBehaviour
 
     public string Space(string Str)
     {
-        long a = long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
-        return string.Format("{0:n0}", a);
+        long number = long.Parse(System.Text.RegularExpressions.Regex.Replace(Str, "[^0-9]", ""));
+        return string.Format("{0:n0}", number);
     }
 
     public int MonthFarsi()

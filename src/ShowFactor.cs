@@ -206,8 +206,8 @@ public class ShowFactor : MonoBehaviour
     public void CopyStringFactor()
     {
         // Afzode is followed by a percent sign, so it holds a rate; PayTotal is given in toman.
-        string msg = "ارسال شده از : " + CompanyName_txt.text + "\nشماره فاکتور : " + fd.FactorNum + "\nنام خریدار : " + fd.Name + "\nآدرس : " + fd.Address + "\nتلفن : " + fd.Phone + "\nتاریخ : " + fd.Date + "\n\nجمع کل : " + fd.Total + "\nارزش افزوده : " + fd.Afzode + "%\nتخفیف : " + fd.Off + "\nمبلغ قابل پرداخت (تومان) :" + fd.PayTotal + "\n\nشماره کارت برای پرداخت فاکتور : \n" + CompanyCard_txt.text + "\n\nجزئیات فاکتور : \n" + GetFactorDataForStringShare() + "\n";
-        CopyToClipboard(msg);
+        string FactorDetails = "ارسال شده از : " + CompanyName_txt.text + "\nشماره فاکتور : " + fd.FactorNum + "\nنام خریدار : " + fd.Name + "\nآدرس : " + fd.Address + "\nتلفن : " + fd.Phone + "\nتاریخ : " + fd.Date + "\n\nجمع کل : " + fd.Total + "\nارزش افزوده : " + fd.Afzode + "%\nتخفیف : " + fd.Off + "\nمبلغ قابل پرداخت (تومان) :" + fd.PayTotal + "\n\nشماره کارت برای پرداخت فاکتور : \n" + CompanyCard_txt.text + "\n\nجزئیات فاکتور : \n" + GetFactorDataForStringShare() + "\n";
+        CopyToClipboard(FactorDetails);
     }
 
 
@@ -228,12 +228,12 @@ public class ShowFactor : MonoBehaviour
 
     string GetFactorDataForStringShare()
     {
-        string msg = "عنوان  |  مقدار  |  فی  |  جمع کل (تومان)" + "\n";
+        string FactorData = "عنوان  |  مقدار  |  فی  |  جمع کل (تومان)" + "\n";
         for (int i = 0; i < fd.Rows.Count; i++)
         {
-            msg += fd.Rows[i].Title + "  |  " + fd.Rows[i].Amount + "  |  " + Space(fd.Rows[i].Fi) + "  |  " + Space(fd.Rows[i].Total) + "\n";
+            FactorData += fd.Rows[i].Title + "  |  " + fd.Rows[i].Amount + "  |  " + Space(fd.Rows[i].Fi) + "  |  " + Space(fd.Rows[i].Total) + "\n";
         }
-        return msg;
+        return FactorData;
     }
 
     /// <summary>
@@ -245,8 +245,8 @@ public class ShowFactor : MonoBehaviour
         if (Str == string.Empty)
             return "";
         // A string with no digits becomes empty here and long.Parse throws.
-        long t = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
-        return string.Format("{0:n0}", t);
+        long number = long.Parse(Regex.Replace(Str, "[^0-9]", ""));
+        return string.Format("{0:n0}", number);
     }
 
 
